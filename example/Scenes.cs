@@ -23,7 +23,7 @@ public static class Scenes
         {
             GameObject button = new GameObject("Level " + i);
             button.AddComponent<Button>();
-            button.AddComponent<LevelSelectionButton>().LockImage = Child(button.transform, "Lock", Vector3.zero);
+            button.AddComponent<LevelSelectionButton>().LockImage = Child(button.transform, "Lock", Vector3.zero, false);
             selection.LevelButtons[i] = button;
         }
 
@@ -127,8 +127,7 @@ public static class Scenes
             workshop.Workers[side] = Worker(root, workshop.WokersStandingPosition[side], bay);
         }
 
-        GameObject entrance = Child(root, "GarageEntrance", bay.transform.position + new Vector3(0, 0, -6));
-        entrance.AddComponent<SphereCollider>().isTrigger = true;
+        GameObject entrance = Entrance(root, bay);
         Animator shutter = Child(root, "Shutter", Vector3.zero).AddComponent<Animator>();
         shutter.enabled = false;
         entrance.AddComponent<GarageController>().Shutter = shutter;
@@ -151,8 +150,7 @@ public static class Scenes
         wash.MachineAnim = new[] { Child(root, "Machine", Vector3.zero).AddComponent<Animator>() };
         wash.Map = Child(root, "Map", bay.transform.position);
 
-        GameObject entrance = Child(root, "WashEntrance", bay.transform.position + new Vector3(0, 0, -6));
-        entrance.AddComponent<SphereCollider>().isTrigger = true;
+        GameObject entrance = Entrance(root, bay);
         HideObjectOnTrigger barrier = entrance.AddComponent<HideObjectOnTrigger>();
         barrier.ObjectToHide = Child(root, "Barrier", entrance.transform.position);
         barrier.Door = Child(root, "Door", entrance.transform.position);
@@ -172,6 +170,14 @@ public static class Scenes
         bayTrigger.radius = 3f;
         parkingComponents = Child(root, "ParkingComponents", Bay(index));
         return new LevelInfo { LevelItem = item, PlayerPosition = Child(root, "PlayerPosition", Bay(index) + new Vector3(0, 0, -20)).transform, CashReward = reward };
+    }
+
+    // A trigger the car passes on its way into the bay.
+    static GameObject Entrance(Transform root, GameObject bay)
+    {
+        GameObject entrance = Child(root, "Entrance", bay.transform.position + new Vector3(0, 0, -6));
+        entrance.AddComponent<SphereCollider>().isTrigger = true;
+        return entrance;
     }
 
     // Six flags around the bay's centre, all under a parked car.

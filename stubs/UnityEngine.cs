@@ -137,8 +137,6 @@ namespace UnityEngine
             float distance = Distance(current, target);
             return distance <= maxDistanceDelta ? target : current + (target - current) * (maxDistanceDelta / distance);
         }
-
-        public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
     }
 
     public struct Quaternion
@@ -194,7 +192,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => textures[name] = value;
         public Texture GetTexture(string name) => textures.GetValueOrDefault(name);
         public void SetColor(string name, Color value) => colors[name] = value;
-        public Color GetColor(string name) => colors.GetValueOrDefault(name);
     }
 
     public class AudioClip : Object { }
@@ -276,8 +273,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random();
-        public static void InitState(int seed) => generator = new System.Random(seed);
+        static readonly System.Random generator = new System.Random();
         public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
     }
 

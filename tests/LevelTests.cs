@@ -228,6 +228,7 @@ public class LevelTests
         Assert.True(Play(gameplay, 0, () => agent.enabled));
         Assert.True(Play(gameplay, 0, () => !agent.enabled));
         Assert.Equal(station.WorkerStandingPos.position, worker.position);
+        Assert.Equal(station.WorkerStandingPos.rotation, worker.rotation);
         Assert.False(walk.flagDone);
         Wait(gameplay, 0, 5f);
         Assert.Equal(gameplay.Levels[0].CashReward, PlayerPrefs.GetInt("Coins"));

@@ -22,7 +22,7 @@ public class MenuAndPropTests
         PlayerPrefs.DeleteAll();
         (LevelSelection selection, Button next) = OpenLevelSelection();
         Assert.Equal(1, PlayerPrefs.GetInt("UnlockedLevelsCount"));
-        Assert.Equal(new[] { true }, Unlocked(selection).Where(open => open).ToArray());
+        Assert.Equal(1, Unlocked(selection).Count(open => open));
         Assert.True(Unlocked(selection)[0]);
 
         PlayerPrefs.SetInt("UnlockedLevelsCount", 3);
