@@ -18,12 +18,11 @@ for (int level = 0; level < 3; level++)
     Button[] buttons = selection.LevelButtons.Select(b => b.GetComponent<Button>()).ToArray();
     Console.WriteLine($"Unlocked levels: {string.Join(", ", Enumerable.Range(0, buttons.Length).Where(i => buttons[i].interactable))}");
 
-    int chosen = level;
-    if (!Scenes.Click(buttons[chosen + 1], () => selection.LevelDidSelected(chosen + 1)))
+    if (!Scenes.Click(buttons[level + 1], () => selection.LevelDidSelected(level + 1)))
     {
-        Console.WriteLine($"Level {chosen + 1} is locked: the click was refused");
+        Console.WriteLine($"Level {level + 1} is locked: the click was refused");
     }
-    Scenes.Click(buttons[chosen], () => selection.LevelDidSelected(chosen));
+    Scenes.Click(buttons[level], () => selection.LevelDidSelected(level));
     Scenes.Click(next, selection.NextButtonPressed);
     Console.WriteLine($"Scene {SceneManager.GetActiveScene().name}, level {PlayerPrefs.GetInt("SelectedLevel")} ({levelNames[level]})");
 
