@@ -173,9 +173,9 @@ public class VehicleFuelFilling : MonoBehaviour
 
     void FuelFill()
     {
-        // The refill sets 100 directly, no matter what FuelValue the level set as its maximum.
-        gpController.Fuel.value = 100;
-        gpController.currentVehicle.GetComponent<FuelConsumption>().Fuel = 100;
+        // The refill fills the tank to the maximum FuelValue that the level set in Start.
+        gpController.Fuel.value = FuelValue;
+        gpController.currentVehicle.GetComponent<FuelConsumption>().Fuel = FuelValue;
         FuelBar.GetComponent<Slider>().value = gpController.Fuel.value;
 
         Worker.GetComponent<CharacterWalk>().DestinationPosition = WorkerStandingPos;

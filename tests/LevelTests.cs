@@ -96,8 +96,8 @@ public class LevelTests
 
         Assert.True(Play(gameplay, 0, () => gameplay.LevelCompletePanel.activeSelf));
         Assert.Equal(gameplay.Levels[0].CashReward, PlayerPrefs.GetInt("Coins"));
-        Assert.Equal(100f, station.FuelBar.GetComponent<Slider>().value);
-        Assert.True(gameplay.Fuel.value > station.FuelValue);
+        Assert.Equal(station.FuelValue, station.FuelBar.GetComponent<Slider>().value);
+        Assert.InRange(gameplay.Fuel.value, station.FuelValue - 2f, station.FuelValue);
         Assert.Equal(2, PlayerPrefs.GetInt("UnlockedLevelsCount"));
     }
 
