@@ -63,9 +63,9 @@ public class SelectionMenuController : MonoBehaviour
         {
             // Range with ints excludes the upper bound, so this yields 0 to 3; only 1 picks dirt
             // textures, the other three give summer.
-            int Random_ = Random.Range(0, 4);
+            int randomEnvironment = Random.Range(0, 4);
 
-            SelectEnvironment(Random_);
+            SelectEnvironment(randomEnvironment);
         }
     }
 
@@ -80,32 +80,32 @@ public class SelectionMenuController : MonoBehaviour
     {
         // Time index 0 to 3 and weather index 0 to 2, matching the cases handled in TimeLine and
         // WeatherSelection.
-        int Random_Time = Random.Range(0, 4);
-        int Random_Weather = Random.Range(0, 3);
+        int randomTime = Random.Range(0, 4);
+        int randomWeather = Random.Range(0, 3);
         switch (i)
         {
             case 0:
                 SummerTexture();
-                TimeLine(Random_Time);
-                WeatherSelection(Random_Weather);
+                TimeLine(randomTime);
+                WeatherSelection(randomWeather);
                 break;
 
             case 1:
                 DirtTexture();
-                TimeLine(Random_Time);
-                WeatherSelection(Random_Weather);
+                TimeLine(randomTime);
+                WeatherSelection(randomWeather);
                 break;
 
             case 2:
                 SummerTexture();
-                TimeLine(Random_Time);
-                WeatherSelection(Random_Weather);
+                TimeLine(randomTime);
+                WeatherSelection(randomWeather);
                 break;
 
             case 3:
                 SummerTexture();
-                TimeLine(Random_Time);
-                WeatherSelection(Random_Weather);
+                TimeLine(randomTime);
+                WeatherSelection(randomWeather);
                 break;
 
             default:
@@ -181,19 +181,19 @@ public class SelectionMenuController : MonoBehaviour
     {
         // Picks one of the first three summer road textures and tints the ground to suit it; the
         // white branch is reached only if the range grows.
-        int Random_ = Random.Range(0, 3);
+        int randomRoad = Random.Range(0, 3);
 
-        RoadMat.SetTexture("_MainTex", SummerRoadTexture[Random_]);
+        RoadMat.SetTexture("_MainTex", SummerRoadTexture[randomRoad]);
 
-        if (Random_ == 0)
+        if (randomRoad == 0)
         {
             GroundMat.SetColor("_Color", new Color(253f/255f, 239f/255f, 56f/255f));
         }
-        else if (Random_ == 1)
+        else if (randomRoad == 1)
         {
             GroundMat.SetColor("_Color", new Color(136/255f, 255/255f, 39/255f));
         }
-        else if (Random_ == 2)
+        else if (randomRoad == 2)
         {
             GroundMat.SetColor("_Color", new Color(131/255f, 244/255f, 77/255f));
         }
@@ -204,7 +204,7 @@ public class SelectionMenuController : MonoBehaviour
     }
 
 
-    #region Envirinment_Control
+    #region Environment_Control
 
     public void TimeLine(int value)
     {
@@ -234,7 +234,7 @@ public class SelectionMenuController : MonoBehaviour
     }
 
 
-    void isRainy(bool flag)
+    void SetRainy(bool flag)
     {
         for (int i = 0; i < RainParticles.Length; i++)
         {
@@ -260,7 +260,7 @@ public class SelectionMenuController : MonoBehaviour
             case 0:
                 usky.GetComponent<uSky.uSkyLight>().SunIntensity = 0.7f;
                 RenderSettings.fog = false;
-                isRainy(false);
+                SetRainy(false);
                 break;
 
             case 1:
@@ -269,7 +269,7 @@ public class SelectionMenuController : MonoBehaviour
                 // Exponential fog uses only fogDensity, so start and end distances are not set.
                 RenderSettings.fogMode = FogMode.Exponential;
                 RenderSettings.fogDensity = 0.009f;
-                isRainy(true);
+                SetRainy(true);
                 // Rain overrides the time chosen earlier with an early morning setting, so
                 // WeatherSelection must run after TimeLine.
                 usky.Timeline = 6.3f;
@@ -280,13 +280,13 @@ public class SelectionMenuController : MonoBehaviour
                 RenderSettings.fog = true;
                 RenderSettings.fogMode = FogMode.Exponential;
                 RenderSettings.fogDensity = 0.0092f;
-                isRainy(false);
+                SetRainy(false);
                 break;
 
             default:
                 usky.GetComponent<uSky.uSkyLight>().SunIntensity = 0.7f;
                 RenderSettings.fog = false;
-                isRainy(false);
+                SetRainy(false);
                 break;
         }
     }
