@@ -14,7 +14,7 @@ public class FuelConsumption : MonoBehaviour
         gpController = FindObjectOfType<GameplayController>();
     }
 
-    public void StartHeavyComsumption()
+    public void StartHeavyConsumption()
     {
         InvokeRepeating("Consuming", 0f, 1f);
     }

@@ -48,7 +48,7 @@ public class VehicleFuelFilling : MonoBehaviour
 
     void StartConsumption()
     {
-        gpController.currentVehicle.GetComponent<FuelConsumption>().StartHeavyComsumption();
+        gpController.currentVehicle.GetComponent<FuelConsumption>().StartHeavyConsumption();
     }
 
     // Update is called once per frame
