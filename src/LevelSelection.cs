@@ -23,7 +23,7 @@ public class LevelSelection : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // The count is written before it is read, so the stored value is always 10 here.
-        PlayerPrefs.SetInt("TotalLevels", 10);
+        PlayerPrefs.SetInt("TotalLevels", TotalLevels);
         TotalLevels = PlayerPrefs.GetInt("TotalLevels");
         Debug.Log("Getting Total Levels " + TotalLevels);
         UnlockedLevelsCount = PlayerPrefs.GetInt("UnlockedLevelsCount");

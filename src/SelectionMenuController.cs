@@ -135,11 +135,11 @@ public class SelectionMenuController : MonoBehaviour
 
 
 
-        GroundMat.SetColor("_Color", new Color(1, 1, 1));
+        GroundMat.SetColor("_Color", Color.white);
 
-        RoadMat.SetColor("_Color", new Color(1, 1, 1));
+        RoadMat.SetColor("_Color", Color.white);
 
-        CliffMaterial.SetColor("_Color", new Color(1, 1, 1));
+        CliffMaterial.SetColor("_Color", Color.white);
 
 
         DirtParticles.SetActive(true);
@@ -165,10 +165,10 @@ public class SelectionMenuController : MonoBehaviour
         }
 
         #region SpecialTextures
-        GroundMat.SetColor("_Color", new Color(1, 1, 1));
+        GroundMat.SetColor("_Color", Color.white);
 
 
-        CliffMaterial.SetColor("_Color", new Color(1, 1, 1));
+        CliffMaterial.SetColor("_Color", Color.white);
 
         #endregion
 
@@ -199,7 +199,7 @@ public class SelectionMenuController : MonoBehaviour
         }
         else
         {
-            GroundMat.SetColor("_Color", new Color(1, 1, 1));
+            GroundMat.SetColor("_Color", Color.white);
         }
     }
 

@@ -9,9 +9,7 @@ public class TyreSpin : MonoBehaviour {
 
     void Start()
     {
-        Vector3 theRot = new Vector3(0, 0, 0);
-
-        transform.Rotate(theRot);
+        transform.Rotate(Vector3.zero);
     }
 
     void LateUpdate () {
@@ -20,6 +18,6 @@ public class TyreSpin : MonoBehaviour {
 
         // Rotation is (x, y, z) scaled by speed, in degrees per second; e.g. x=1, speed=50 turns
         // 50 degrees about local X each second.
-        transform.Rotate((theRot) * speed * Time.deltaTime);
+        transform.Rotate(theRot * speed * Time.deltaTime);
     }
 }
